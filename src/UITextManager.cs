@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -48,10 +47,9 @@ namespace SoccerRush
         {
             // The pulse below advances once per Draw call, so its speed follows the frame rate
             // rather than elapsed time.
-            _spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
             // Point sampling keeps the scaled-up font and flags blocky instead of blurred; it is
-            // set after Begin because Begin applies its own sampler state.
-            _game._graphics.GraphicsDevice.SamplerStates[0].MagFilter = TextureFilter.Point;
+            // passed to Begin because a deferred batch applies its own sampler state at End.
+            _spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, SamplerState.PointClamp, null, null);
             
             // Alpha swings between 50 and 255 in steps of 5: from 255 it takes 41 frames to reach
             // 50, then 41 back, about an 82-frame cycle. It never drops below 50, so pulsing text
