@@ -389,7 +389,7 @@ namespace SoccerRush
             // game over and credits screens.
             if (_state != BallState.MovingToCenter && _game.getGameState().getState() != GameState.State.Intro && _game.getGameState().getState() != GameState.State.TeamSelect && _game.getGameState().getState() != GameState.State.GameOver && _game.getGameState().getState() != GameState.State.Credits)
             {
-                _batch.Begin();
+                _batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 _batch.Draw(
                 _ballTexture,
                 new Rectangle

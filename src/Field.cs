@@ -46,7 +46,7 @@ namespace SoccerRush
                 _game.getGameState().getState() == GameState.State.GameOver ||
                 _game.getGameState().getState() == GameState.State.Credits)
             {
-                _batch.Begin();
+                _batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 Rectangle destinationRectangle = new Rectangle();
 
                 Color fieldColor = Color.White;

@@ -30,7 +30,7 @@ namespace SoccerRush
         {
             if(_game.getGameState().getState() == GameState.State.GamePlay || _game.getGameState().getState() == GameState.State.OutOfPlay)
             {
-                _batch.Begin();
+                _batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
                 Player[] players = _game.getPlayerManager().getPlayers();
 

@@ -115,7 +115,7 @@ namespace SoccerRush
         {
             if (_game.getGameState().getState() == GameState.State.TeamSelect)
             {
-                _spriteBatch.Begin();
+                _spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 _spriteBatch.Draw(_cursorSprite, _dPosition, Color.White);
                 _spriteBatch.End();
             }

@@ -80,7 +80,7 @@ namespace SoccerRush
                 _game.getGameState().getState() == GameState.State.GameOver ||
                 _game.getGameState().getState() == GameState.State.Credits)
             {
-                _batch.Begin();
+                _batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 // The array is kept sorted by descending Y, so walking it backwards draws the
                 // highest player first and the lowest last. Lower players then overlap the ones
                 // above them.

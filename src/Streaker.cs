@@ -200,7 +200,7 @@ namespace SoccerRush
             // Nothing is drawn before the streaker appears or after it is InJail.
             if (_state != StreakerState.InJail && _state != StreakerState.Waiting)
             {
-                _batch.Begin();
+                _batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 _batch.Draw(_streakerTexture,
                             getDestRect(),
                             getSourceRect(),
