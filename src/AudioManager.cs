@@ -13,8 +13,8 @@ namespace SoccerRush
         SoundBank _soundBank;
         public AudioManager()
         {
-            // The paths are relative to the working directory, not loaded through the content
-            // manager, so the files must sit under Content\sounds.
+            // The paths are relative to the program's folder, not loaded through the content
+            // manager, so the files must sit under Content\sounds beside the program.
             _audioEngine = new AudioEngine(@"Content\sounds\nsr.xgs");
             _waveBank = new WaveBank(_audioEngine, @"Content\sounds\Wave Bank.xwb");
             _soundBank = new SoundBank(_audioEngine, @"Content\sounds\Sound Bank.xsb");
