@@ -112,10 +112,7 @@ namespace SoccerRush.Tests
             ball.setVelocity(0);
 
             // The taker may pass it on in the same frame, so the last owner tells who got there.
-            for (int i = 0; i < 300 && ball.getLastOwner() == null; i++)
-            {
-                game.RunOneFrame();
-            }
+            Play.FramesUntil(game, 300, () => ball.getLastOwner() != null);
 
             Assert.Equal(2, ball.getLastOwner().getSide());
             Assert.True(goalie.getGamePositionY() > goalieY + 50);
@@ -160,11 +157,7 @@ namespace SoccerRush.Tests
             Assert.Same(Play.Find(game, 2, Player.PlayerType.Goalie), game.getBallMonitor().getDesignatedPlayer());
             Assert.Equal(new Vector2(2036, 496), ball.getGamePositionVector());
 
-            int frames = 0;
-            for (; frames < 600 && state.getState() != GameState.State.GamePlay; frames++)
-            {
-                game.RunOneFrame();
-            }
+            int frames = Play.FramesUntil(game, 600, () => state.getState() == GameState.State.GamePlay);
             Assert.Equal(GameState.State.GamePlay, state.getState());
             Assert.True(frames > 60);
             Assert.Null(game.getBallMonitor().getDesignatedPlayer());
@@ -182,19 +175,13 @@ namespace SoccerRush.Tests
             Player taker = game.getBallMonitor().getDesignatedPlayer();
             Assert.Same(Play.Find(game, 1, Player.PlayerType.Goalie), taker);
 
-            for (int i = 0; i < 300 && ball.getOwner() != taker; i++)
-            {
-                game.RunOneFrame();
-            }
+            Play.FramesUntil(game, 300, () => ball.getOwner() == taker);
             Assert.True(taker.getPlayerControlled());
             Play.Frames(game, 90);
             Assert.Equal(GameState.State.OutOfPlay, state.getState());
 
             Play.Press(game, Keys.Z);
-            for (int i = 0; i < 100 && state.getState() != GameState.State.GamePlay; i++)
-            {
-                game.RunOneFrame();
-            }
+            Play.FramesUntil(game, 100, () => state.getState() == GameState.State.GamePlay);
             Assert.Equal(GameState.State.GamePlay, state.getState());
             Assert.NotSame(taker, ball.getOwner());
         }

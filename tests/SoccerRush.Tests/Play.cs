@@ -74,6 +74,17 @@ namespace SoccerRush.Tests
             }
         }
 
+        /// <summary>Runs frames until done says so or the most are run; returns how many ran.</summary>
+        public static int FramesUntil(SoccerRush game, int most, Func<bool> done)
+        {
+            int frames = 0;
+            for (; frames < most && !done(); frames++)
+            {
+                game.RunOneFrame();
+            }
+            return frames;
+        }
+
         /// <summary>Holds the keys down for some frames, then one frame with them released.</summary>
         public static void Hold(SoccerRush game, int frames, params Keys[] keys)
         {
