@@ -264,16 +264,17 @@ namespace SoccerRush
                 destinationRectangle.X = (int)_cameraPosition.X * -1 + 1856;
                 _batch.Draw(_arenaTexture, destinationRectangle, sourceRectangle, Color.White, 0.0f, new Vector2(), SpriteEffects.None, 0.0f);
 
-                // This is reached only in the states the outer check allows, and Intro is not one
-                // of them.
-                if (_game.getGameState().getState() == GameState.State.Intro)
-                {
-                    destinationRectangle = new Rectangle(130, 100, 576, 112);
-                    _batch.Draw(_titleTexture, destinationRectangle, Color.White);
-                }
+                // The pitch and stands go through one Begin/End pair. Without End the batched
+                // sprites are never sent to the device.
+                _batch.End();
+            }
 
-                // All drawing goes through one Begin/End pair. Without End the batched sprites are
-                // never sent to the device.
+            // The title is drawn on the intro alone, in a batch of its own, with no pitch behind it.
+            if (_game.getGameState().getState() == GameState.State.Intro)
+            {
+                _batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
+                Rectangle destinationRectangle = new Rectangle(130, 100, 576, 112);
+                _batch.Draw(_titleTexture, destinationRectangle, Color.White);
                 _batch.End();
             }
             base.Draw(gameTime);

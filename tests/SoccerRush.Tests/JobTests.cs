@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -19,6 +21,15 @@ namespace SoccerRush.Tests
             Assert.Equal(600, game.GraphicsDevice.PresentationParameters.BackBufferHeight);
             Assert.Equal(GameState.State.Intro, game.getGameState().getState());
             Assert.True(Play.TitleCue(game).IsPlaying);
+
+            // The title is drawn at (130, 100, 576, 112) on the intro; draw a frame without
+            // presenting it and read a point inside it.
+            typeof(Game).GetMethod("Draw", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(game, new object[] { new GameTime() });
+            Color[] title = new Color[1];
+            game.Content.Load<Texture2D>("textures\\title").GetData(0, new Rectangle(288, 56, 1, 1), title, 0, 1);
+            Color[] frame = new Color[1];
+            game.GraphicsDevice.GetBackBufferData(new Rectangle(130 + 288, 100 + 56, 1, 1), frame, 0, 1);
+            Assert.Equal(title[0], frame[0]);
         }
 
         [Fact]
