@@ -151,14 +151,14 @@ namespace SoccerRush
                                                     if (players[j].getTeam() != players[i].getTeam() && players[j].getState() != Player.PlayerState.Sleeping)
                                                     {
                                                         double dist = getDistanceBetweenPlayers(players[j], players[i]);
-                                                        // The angle is measured from the opponent to this
-                                                        // player and lies in (-pi, pi].
-                                                        double angle = getAngleBetweenPlayers(players[j], players[i]);
+                                                        // The angle is measured from this player to the
+                                                        // opponent and lies in [0, 2pi).
+                                                        double angle = getAngleBetweenPlayers(players[i], players[j]);
 
                                                         
 
-                                                        // Only opponents within 300 px count, and only while
-                                                        // this player faces left.
+                                                        // Only opponents within 300 px in front count: 110-250
+                                                        // degrees facing left, 290-70 degrees facing right.
                                                         if (dist < GameConstants.AI_MIN_SHOOTING_DISTANCE && players[i].isFacingLeft() && angle < MathHelper.ToRadians(250) && angle > MathHelper.ToRadians(110))
                                                         {
                                                             sendingPass = true;
@@ -166,7 +166,7 @@ namespace SoccerRush
                                                         }
                                                         else
                                                         {
-                                                            if (!players[i].isFacingLeft() && angle < MathHelper.ToRadians(70) && angle > MathHelper.ToRadians(290))
+                                                            if (dist < GameConstants.AI_MIN_SHOOTING_DISTANCE && !players[i].isFacingLeft() && (angle < MathHelper.ToRadians(70) || angle > MathHelper.ToRadians(290)))
                                                             {
                                                                 sendingPass = true;
                                                                 break;
@@ -182,6 +182,10 @@ namespace SoccerRush
                                                     // one.
                                                     players[i].passTheBall(false, false, players[i].getSide() != GameConstants.SIDE_LEFT, players[i].getSide() == GameConstants.SIDE_LEFT);
                                                 }
+
+                                                // Held or passed, the goalie heads for the middle of the
+                                                // other team's net, as the forward in the middle does.
+                                                minBallPosition = players[i].getSide() == GameConstants.SIDE_LEFT ? GameConstants.POS_RIGHTNET_MIDDLE : GameConstants.POS_LEFTNET_MIDDLE;
                                             }
                                             else
                                             {
@@ -198,7 +202,7 @@ namespace SoccerRush
                                                         if (players[j].getTeam() != players[i].getTeam() && players[j].getState() != Player.PlayerState.Sleeping)
                                                         {
                                                             double dist = getDistanceBetweenPlayers(players[j], players[i]);
-                                                            double angle = getAngleBetweenPlayers(players[j], players[i]);
+                                                            double angle = getAngleBetweenPlayers(players[i], players[j]);
 
                                                             if (dist < GameConstants.AI_MIN_SHOOTING_DISTANCE && players[i].isFacingLeft() && angle < MathHelper.ToRadians(250) && angle > MathHelper.ToRadians(110))
                                                             {
@@ -207,7 +211,7 @@ namespace SoccerRush
                                                             }
                                                             else
                                                             {
-                                                                if (!players[i].isFacingLeft() && angle < MathHelper.ToRadians(70) && angle > MathHelper.ToRadians(290))
+                                                                if (dist < GameConstants.AI_MIN_SHOOTING_DISTANCE && !players[i].isFacingLeft() && (angle < MathHelper.ToRadians(70) || angle > MathHelper.ToRadians(290)))
                                                                 {
                                                                     sendingPass = true;
                                                                     break;
@@ -249,56 +253,54 @@ namespace SoccerRush
                                     }
                                 }
 
-                                //Try to make a shot if possible
-                                if (players[i].getSide() == GameConstants.SIDE_RIGHT)
+                                //Try to make a shot if possible, at the net the player's side attacks
+                                Vector2 targetNet = players[i].getSide() == GameConstants.SIDE_RIGHT ? GameConstants.POS_LEFTNET_MIDDLE : GameConstants.POS_RIGHTNET_MIDDLE;
+                                double distance = getDistance(players[i].getGamePositionVector(), targetNet);
+
+                                // The shot is only tried within the player's own aiming
+                                // distance from the net.
+                                if (distance <= players[i].getAimingDistance())
                                 {
-                                    double distance = getDistance(players[i].getGamePositionVector(), GameConstants.POS_LEFTNET_MIDDLE);
+                                    // Screen Y grows downward, so a positive angle means the
+                                    // net lies below the player.
+                                    double angleTarget = getAngle(players[i].getGamePositionVector(), targetNet);
+                                    int kickType = 0;
 
-                                    // The shot is only tried within the player's own aiming
-                                    // distance from the net.
-                                    if (distance <= players[i].getAimingDistance())
+                                    //1-Top 2-Middle 3-Bottom
+                                    if (angleTarget < MathHelper.PiOver4 && angleTarget > -MathHelper.PiOver4)
                                     {
-                                        // Screen Y grows downward, so a positive angle means the
-                                        // net lies below the player.
-                                        double angleTarget = getAngle(players[i].getGamePositionVector(), GameConstants.POS_LEFTNET_MIDDLE);
-                                        int kickType = 0;
-
-                                        //1-Top 2-Middle 3-Bottom
-                                        if (angleTarget < MathHelper.PiOver4 && angleTarget > -MathHelper.PiOver4)
+                                        kickType = GameConstants.RandomGenerator.Next(1, 4);
+                                    }
+                                    else
+                                    {
+                                        if (angleTarget < MathHelper.Pi && angleTarget > 0)
                                         {
-                                            kickType = GameConstants.RandomGenerator.Next(1, 4);
+                                            kickType = GameConstants.RandomGenerator.Next(2, 4);
                                         }
                                         else
                                         {
-                                            if (angleTarget < MathHelper.Pi && angleTarget > 0)
+                                            if (angleTarget > -MathHelper.Pi && angleTarget < 0)
                                             {
-                                                kickType = GameConstants.RandomGenerator.Next(2, 4);
-                                            }
-                                            else
-                                            {
-                                                if (angleTarget > -MathHelper.Pi && angleTarget < 0)
-                                                {
-                                                    kickType = GameConstants.RandomGenerator.Next(1, 3);
-                                                }
+                                                kickType = GameConstants.RandomGenerator.Next(1, 3);
                                             }
                                         }
+                                    }
 
-                                        // kickType stays 0 only when the angle is exactly pi. No
-                                        // kick is made then.
-                                        if (kickType > 0)
+                                    // kickType stays 0 only when the angle is exactly pi. No
+                                    // kick is made then.
+                                    if (kickType > 0)
+                                    {
+                                        switch (kickType)
                                         {
-                                            switch (kickType)
-                                            {
-                                                case 1:
-                                                    players[i].handleKickEvent(true, false, true, false);
-                                                    break;
-                                                case 2:
-                                                    players[i].handleKickEvent(false, false, true, false);
-                                                    break;
-                                                case 3:
-                                                    players[i].handleKickEvent(false, true, true, false);
-                                                    break;
-                                            }
+                                            case 1:
+                                                players[i].handleKickEvent(true, false, true, false);
+                                                break;
+                                            case 2:
+                                                players[i].handleKickEvent(false, false, true, false);
+                                                break;
+                                            case 3:
+                                                players[i].handleKickEvent(false, true, true, false);
+                                                break;
                                         }
                                     }
                                 }
@@ -661,9 +663,9 @@ namespace SoccerRush
                 {
                     double ang = Math.Atan2(heading.Y - p.getGamePositionY(), heading.X - p.getGamePositionX());
 
-                    // Atan2 stays within (-pi, pi], so this holds only for targets down and to the
-                    // left. Those move 200 px left, all others 200 px right.
-                    if (ang > MathHelper.PiOver2 && ang < MathHelper.PiOver2 + MathHelper.Pi)
+                    // Atan2 stays within (-pi, pi], so targets to the left lie beyond pi/2 either
+                    // way. Those move 200 px left, all others 200 px right.
+                    if (Math.Abs(ang) > MathHelper.PiOver2)
                     {
                         heading.X -= GameConstants.AI_COLLISION_AVOID;
                     }
@@ -725,11 +727,12 @@ namespace SoccerRush
         }
 
         /// <summary>
-        /// Angle from p1 to p2 in radians, in (-pi, pi], with Y growing downward.
+        /// Angle from p1 to p2 in radians, in [0, 2pi), with Y growing downward.
         /// </summary>
         private double getAngleBetweenPlayers(Player p1, Player p2)
         {
-            return Math.Atan2(p2.getGamePositionY() - p1.getGamePositionY(), p2.getGamePositionX() - p1.getGamePositionX());
+            double angle = Math.Atan2(p2.getGamePositionY() - p1.getGamePositionY(), p2.getGamePositionX() - p1.getGamePositionX());
+            return angle < 0 ? angle + MathHelper.TwoPi : angle;
         }
 
         private double getDistance(Vector2 v1, Vector2 v2)

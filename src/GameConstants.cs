@@ -83,15 +83,15 @@ namespace SoccerRush
         public static Vector2 POS_FIELD_BOTRIGHT = new Vector2(FIELD_ORIGIN.X + 2177, FIELD_ORIGIN.Y + 1153);
 
         /// <summary>
-        /// Both nets span Y 513 to 765, with the middle point at 600. The left net is at X=64 and
+        /// Both nets span Y 513 to 765, with the middle point at 639. The left net is at X=64 and
         /// the right at 2240, each 64 px in from its edge.
         /// </summary>
         public static Vector2 POS_LEFTNET_TOP = new Vector2(FIELD_ORIGIN.X + 64, FIELD_ORIGIN.Y + 513);
-        public static Vector2 POS_LEFTNET_MIDDLE = new Vector2(FIELD_ORIGIN.X + 64, FIELD_ORIGIN.Y + 600);
+        public static Vector2 POS_LEFTNET_MIDDLE = new Vector2(FIELD_ORIGIN.X + 64, FIELD_ORIGIN.Y + 639);
         public static Vector2 POS_LEFTNET_BOT = new Vector2(FIELD_ORIGIN.X + 64, FIELD_ORIGIN.Y + 765);
 
         public static Vector2 POS_RIGHTNET_TOP = new Vector2(FIELD_ORIGIN.X + 2240, FIELD_ORIGIN.Y + 513);
-        public static Vector2 POS_RIGHTNET_MIDDLE = new Vector2(FIELD_ORIGIN.X + 2240, FIELD_ORIGIN.Y + 600);
+        public static Vector2 POS_RIGHTNET_MIDDLE = new Vector2(FIELD_ORIGIN.X + 2240, FIELD_ORIGIN.Y + 639);
         public static Vector2 POS_RIGHTNET_BOT = new Vector2(FIELD_ORIGIN.X + 2240, FIELD_ORIGIN.Y + 765);
 
         //Pos Constants
@@ -106,7 +106,7 @@ namespace SoccerRush
         /// Goal mouths, 250 px tall from Y=512, one at each end.
         /// </summary>
         public static Rectangle G1_ZONE = new Rectangle(0, 512, 128, 250);
-        public static Rectangle G2_ZONE = new Rectangle(2180, 512, 128, 250);
+        public static Rectangle G2_ZONE = new Rectangle(2176, 512, 128, 250);
 
         /// <summary>
         /// 256x512 areas in front of each goal, from Y 384 to 896.

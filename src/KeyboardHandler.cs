@@ -26,8 +26,8 @@ namespace SoccerRush
             _elapsedTime += (float)gameTime.ElapsedGameTime.Milliseconds;
 
             _keyboardState = Keyboard.GetState();
-            // One action per key press: once a key has acted, nothing more happens until both Z
-            // and X are up.
+            // One action per key press: once a key has acted, nothing more happens until Z, X
+            // and C are all up.
             if (!_keyPressed)
             {
                 if (_game.getGameState().getState() == GameState.State.GamePlay || _game.getGameState().getState() == GameState.State.OutOfPlay)
@@ -116,9 +116,8 @@ namespace SoccerRush
                 }
             }
 
-            // C is left out of the release check, so holding C while X and Z are up lets a boost
-            // fire every frame.
-            if (_keyPressed && !_keyboardState.IsKeyDown(Keys.Z) && !_keyboardState.IsKeyDown(Keys.X))
+            // The latch lets go only once C, X and Z are all up, so a held key acts once.
+            if (_keyPressed && !_keyboardState.IsKeyDown(Keys.Z) && !_keyboardState.IsKeyDown(Keys.X) && !_keyboardState.IsKeyDown(Keys.C))
             {
                 _keyPressed = false;
             }

@@ -400,9 +400,9 @@ namespace SoccerRush
                     break;
                 case PlayerState.Sleeping:
 
-                    // The frame only flips on exact multiples of 150. This case never resets
-                    // _elapsedTime, so it keeps growing from when the fall ended.
-                    if (_elapsedTime % 150 == 0)
+                    // The frame flips each time the total passes a multiple of 150. This case
+                    // never resets _elapsedTime, so it keeps growing from when the fall ended.
+                    if (_elapsedTime % 150 < elapsed)
                     {
                         if (_sleepingAnimation == 0)
                         {

@@ -172,9 +172,9 @@ namespace SoccerRush
                     {
                         _sleepingTimer += _elapsed;
 
-                        // Flips only when the running total is an exact multiple of 150. With
-                        // steady 16 ms frames that first happens at 1200 ms.
-                        if (_sleepingTimer % 150 == 0)
+                        // Flips each time the running total passes a multiple of 150, every
+                        // 150 ms as the running frames do.
+                        if (_sleepingTimer % 150 < _elapsed)
                         {
                             if (_sleepingAnimation == 0)
                                 _sleepingAnimation = 1;

@@ -130,6 +130,54 @@ namespace SoccerRush.Tests
         }
 
         [Fact]
+        public void ComputerPlayers_WithTheBallHoldThePassWhileAnOpponentIsCloseInFrontAndShootNearTheNet()
+        {
+            SoccerRush game = Play.KickedOff();
+            Ball ball = game.getBall();
+
+            // Your goalie, left to the computer, faces right: an opponent close in front holds the
+            // pass, and he heads for the middle of the far net.
+            Player goalie = Play.Place(game, 11, 150, 600, 1, Player.PlayerType.Goalie);
+            Play.Place(game, 5, 300, 610, 2, Player.PlayerType.ForwardTop);
+            Decide(game, goalie);
+            Assert.Same(goalie, ball.getOwner());
+            Assert.Equal(GameConstants.POS_RIGHTNET_MIDDLE, Play.Heading(goalie));
+
+            // Their goalie faces left, with an opponent close up and to the left.
+            Player theirGoalie = Play.Place(game, 10, 2100, 640, 2, Player.PlayerType.Goalie);
+            Play.Place(game, 0, 1950, 540, 1, Player.PlayerType.ForwardTop);
+            Decide(game, theirGoalie);
+            Assert.Same(theirGoalie, ball.getOwner());
+
+            // Their defender turned to the right, with an opponent close in front.
+            Player defender = Play.Place(game, 8, 1000, 1000, 2, Player.PlayerType.DefenceTop);
+            defender.setFacingLeft(false);
+            Play.Place(game, 2, 1150, 1000, 1, Player.PlayerType.ForwardBot);
+            Decide(game, defender);
+            Assert.Same(defender, ball.getOwner());
+
+            // Close to the far net, a forward of yours left to the computer shoots.
+            Player forward = Play.Place(game, 3, 2000, 620, 1, Player.PlayerType.ForwardMid);
+            Decide(game, forward);
+            Assert.Null(ball.getOwner());
+
+            // Blocked from above on his way to a ball up and to the left, a player steps left.
+            Player chaser = Play.Place(game, 6, 1000, 300, 2, Player.PlayerType.ForwardMid);
+            Play.Place(game, 4, 1000, 270, 1, Player.PlayerType.DefenceBot);
+            chaser.moveAndCheckCollision(true, false, false, false);
+            Assert.Equal(GameConstants.COLLISION_UP, chaser.getVCollision());
+            ball.setGamePosition(new Vector2(900, 100));
+            Play.Advance(game.getAIController(), 100);
+            Assert.Equal(900 - GameConstants.BALL_WIDTH / 2 - GameConstants.AI_COLLISION_AVOID, Play.Heading(chaser).X);
+        }
+
+        private static void Decide(SoccerRush game, Player owner)
+        {
+            game.getBall().setPlayerOwnership(owner);
+            Play.Advance(game.getAIController(), 100);
+        }
+
+        [Fact]
         public void Goal_InTheRightNetScoresForYouThenPlayRestartsTowardsTheComputer()
         {
             SoccerRush game = Play.KickedOff();
@@ -166,13 +214,13 @@ namespace SoccerRush.Tests
 
             game.getBallMonitor().Update(new GameTime());
             Assert.Same(Play.Find(game, 2, Player.PlayerType.Goalie), game.getBallMonitor().getDesignatedPlayer());
-            Assert.Equal(new Vector2(2036, 496), ball.getGamePositionVector());
+            Assert.Equal(new Vector2(2032, 496), ball.getGamePositionVector());
 
             int frames = Play.FramesUntil(game, 600, () => state.getState() == GameState.State.GamePlay);
             Assert.Equal(GameState.State.GamePlay, state.getState());
             Assert.True(frames > 60);
             Assert.Null(game.getBallMonitor().getDesignatedPlayer());
-            Assert.True(ball.getGamePositionVector().X < 2036);
+            Assert.True(ball.getGamePositionVector().X < 2032);
         }
 
         [Fact]

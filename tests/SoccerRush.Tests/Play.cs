@@ -120,6 +120,11 @@ namespace SoccerRush.Tests
             return player;
         }
 
+        public static Vector2 Heading(Player player)
+        {
+            return (Vector2)typeof(Player).GetField("_heading", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(player);
+        }
+
         public static Cue TitleCue(SoccerRush game)
         {
             return (Cue)typeof(SoccerRush).GetField("_titleMusicCue", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);

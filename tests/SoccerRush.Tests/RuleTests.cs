@@ -82,7 +82,7 @@ namespace SoccerRush.Tests
             Assert.Same(Play.Find(game, 1, Player.PlayerType.Goalie), game.getBallMonitor().getDesignatedPlayer());
 
             GoOut(game, 2250, 1000, yours);
-            Assert.Equal(new Vector2(2036, 746), game.getBall().getGamePositionVector());
+            Assert.Equal(new Vector2(2032, 746), game.getBall().getGamePositionVector());
             Assert.Same(Play.Find(game, 2, Player.PlayerType.Goalie), game.getBallMonitor().getDesignatedPlayer());
         }
 
