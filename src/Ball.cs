@@ -421,7 +421,7 @@ namespace SoccerRush
             // Otherwise it rolls between 110 and 259 degrees, since Next excludes its upper bound.
             int currTeam = _game.getGameState().getLastTeamToScore();
             double angle;
-            if (currTeam == 1)
+            if (currTeam == GameConstants.SIDE_LEFT)
             {
                 angle = MathHelper.ToRadians(GameConstants.RandomGenerator.Next(-70, 70));
             }

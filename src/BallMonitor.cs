@@ -40,7 +40,7 @@ namespace SoccerRush
                     _booCue = _game.getAudioManager().PlayIfNotPlaying("Boo", _booCue);
                     // The G1 zone credits side 2 and the G2 zone credits side 1, so each zone is
                     // the goal of the team that concedes there.
-                    _gameState.teamScored(2);
+                    _gameState.teamScored(GameConstants.SIDE_RIGHT);
                     _gameState.toOutOfPlay(GameConstants.G1_ZONE);
                     // The ball keeps some speed after a goal, unlike a restart, where it is
                     // stopped at 0.
@@ -50,7 +50,7 @@ namespace SoccerRush
                 else if (bcRectangle.Intersects(GameConstants.G2_ZONE))
                 {
                     _scoreCue = _game.getAudioManager().PlayIfNotPlaying("Score", _scoreCue);
-                    _gameState.teamScored(1);
+                    _gameState.teamScored(GameConstants.SIDE_LEFT);
                     _gameState.toOutOfPlay(GameConstants.G2_ZONE);
                     b.setVelocity(2);
                 }
@@ -61,7 +61,7 @@ namespace SoccerRush
                      Vector2 newTarget = new Vector2();
 
                      Player.PlayerType playerType = Player.PlayerType.ForwardTop;
-                     int oppositeTeam = 1;
+                     int oppositeTeam = GameConstants.SIDE_LEFT;
 
                      bool outOfPlay = false;
 
@@ -98,7 +98,7 @@ namespace SoccerRush
                         newTarget = new Vector2(newPosition.X - 16, newPosition.Y - 32);
                         playerType = Player.PlayerType.Goalie;
                         outOfPlay = true;
-                        oppositeTeam = 2;
+                        oppositeTeam = GameConstants.SIDE_RIGHT;
                     }
                     else if(bcRectangle.Intersects(GameConstants.B2_ZONE))
                     {
@@ -108,7 +108,7 @@ namespace SoccerRush
                         newTarget = new Vector2(newPosition.X - 16, newPosition.Y - 32);
                         playerType = Player.PlayerType.Goalie;
                         outOfPlay = true;
-                        oppositeTeam = 2;
+                        oppositeTeam = GameConstants.SIDE_RIGHT;
                     }
                     else if(bcRectangle.Intersects(GameConstants.B3_ZONE))
                     {
@@ -119,7 +119,7 @@ namespace SoccerRush
                         newTarget = new Vector2(newPosition.X - 16, newPosition.Y - 32);
                         playerType = Player.PlayerType.Goalie;
                         outOfPlay = true;
-                        oppositeTeam = 1;
+                        oppositeTeam = GameConstants.SIDE_LEFT;
                     }
                     else if(bcRectangle.Intersects(GameConstants.B4_ZONE))
                     {
@@ -128,7 +128,7 @@ namespace SoccerRush
                         newTarget = new Vector2(newPosition.X - 16, newPosition.Y - 32);
                         playerType = Player.PlayerType.Goalie;
                         outOfPlay = true;
-                        oppositeTeam = 1;
+                        oppositeTeam = GameConstants.SIDE_LEFT;
                     }
 
                     if(outOfPlay) {
@@ -139,7 +139,7 @@ namespace SoccerRush
                         
                         // The restarting player comes from the side opposite to oppositeTeam:
                         // value 1 picks side 2, and anything else picks side 1.
-                        if(oppositeTeam == 1)
+                        if(oppositeTeam == GameConstants.SIDE_LEFT)
                         {
                             Player[] highlightedPlayers = _game.getPlayerManager().getPlayers();
                             for(int i = highlightedPlayers.Length-1; i >= 0; i--)
@@ -147,7 +147,7 @@ namespace SoccerRush
                                 // Takes the first matching player when scanning from the end of
                                 // the array; if none matches, the previous designated player is
                                 // kept.
-                                if(highlightedPlayers[i].getSide() == 2 && highlightedPlayers[i].getPlayerType() == playerType)
+                                if(highlightedPlayers[i].getSide() == GameConstants.SIDE_RIGHT && highlightedPlayers[i].getPlayerType() == playerType)
                                 {
                                     highlightedPlayers[i].setHeading(newTarget);
                                     _designatedPlayer = highlightedPlayers[i];
@@ -160,7 +160,7 @@ namespace SoccerRush
                             Player[] highlightedPlayers = _game.getPlayerManager().getPlayers();
                             for(int i = highlightedPlayers.Length-1; i >= 0; i--)
                             {
-                                if(highlightedPlayers[i].getSide() == 1 && highlightedPlayers[i].getPlayerType() == playerType)
+                                if(highlightedPlayers[i].getSide() == GameConstants.SIDE_LEFT && highlightedPlayers[i].getPlayerType() == playerType)
                                 {
                                     highlightedPlayers[i].setHeading(newTarget);
                                     _designatedPlayer = highlightedPlayers[i];

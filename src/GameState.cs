@@ -213,7 +213,7 @@ namespace SoccerRush
         /// </summary>
         public void teamScored(int side)
         {
-            if(side == 1)
+            if(side == GameConstants.SIDE_LEFT)
             {
                 _lTeamScore++;
             }

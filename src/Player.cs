@@ -80,7 +80,7 @@ namespace SoccerRush
             _awakeTime = GameConstants.RandomGenerator.Next(AWAKE_RAND_MIN, AWAKE_RAND_MAX);
             
             // Side 1 starts facing right and any other side faces left, toward the opponent's net.
-            if (_side == 1)
+            if (_side == GameConstants.SIDE_LEFT)
             {
                 _facingLeft = false;
             }
@@ -120,7 +120,7 @@ namespace SoccerRush
                 // players are left asleep rather than pulled into the celebration.
                 if (_manager.getGame().getGameState().getLScore() > _manager.getGame().getGameState().getRScore())
                 {
-                    if (_side == 1)
+                    if (_side == GameConstants.SIDE_LEFT)
                     {
                         //change cheering animation if only randomly awake
                         if (_state == PlayerState.Sleeping)
@@ -150,7 +150,7 @@ namespace SoccerRush
                 else if (_manager.getGame().getGameState().getLScore() < _manager.getGame().getGameState().getRScore())
                 {
                     // cheering / being sad
-                    if (_side == 2)
+                    if (_side == GameConstants.SIDE_RIGHT)
                     {
                         //change cheering animation if only randomly awake
                         if (_state == PlayerState.Sleeping)
@@ -256,7 +256,7 @@ namespace SoccerRush
                     if (!_playerControlled)
                     {
                         //face net unitl we have the ball
-                        _facingLeft = (_side == 2 ? true : false);
+                        _facingLeft = _side == GameConstants.SIDE_RIGHT;
                     }
 
                     //count down to falling asleep
@@ -675,7 +675,7 @@ namespace SoccerRush
         private void kickTheBall(bool up, bool down, bool left, bool right)
         {
 
-            if (_side == 1)
+            if (_side == GameConstants.SIDE_LEFT)
             {
                 // 1152 splits the field into halves. Side 1 attacks the right net and may aim at
                 // its top, bottom or middle only once past this line. Before that, up and down
@@ -711,7 +711,7 @@ namespace SoccerRush
                     }
                 }
             }
-            else if(_side == 2)
+            else if(_side == GameConstants.SIDE_RIGHT)
             {
                 // Mirror image for side 2, attacking the left net from below x = 1152.
                 if (getGamePositionX() < 1152)
@@ -1368,7 +1368,7 @@ namespace SoccerRush
             {
                 playerRectangle = new Rectangle(getGamePositionX() + 16, getGamePositionY() + 8, 48, 52);
                 // G1_OUTERSQUARE is only checked for side 1.
-                if (playerRectangle.Intersects(GameConstants.G1_OUTERSQUARE) == false && _side == 1)
+                if (playerRectangle.Intersects(GameConstants.G1_OUTERSQUARE) == false && _side == GameConstants.SIDE_LEFT)
                 {
                     setPlayerControlled(false);
                     getClosestPlayerToBall().setPlayerControlled(true);

@@ -46,18 +46,18 @@ namespace SoccerRush
 
             GameConstants.HUMAN_TEAM = _humanTeam;                      // update this value from GameConstants for the AI
 
-            _players[0]  = new Player(894, 382, _humanTeam, Player.PlayerType.ForwardTop, 1, this);
-            _players[1]  = new Player(894, 640, _humanTeam, Player.PlayerType.ForwardMid, 1, this);
-            _players[2]  = new Player(894, 892, _humanTeam, Player.PlayerType.ForwardBot, 1, this);
-            _players[3]  = new Player(448, 444, _humanTeam, Player.PlayerType.DefenceTop, 1, this);
-            _players[4]  = new Player(448, 828, _humanTeam, Player.PlayerType.DefenceBot, 1, this);
-            _players[5]  = new Player(1300, 300, _cpuTeam, Player.PlayerType.ForwardTop, 2, this);
-            _players[6]  = new Player(1300, 500, _cpuTeam, Player.PlayerType.ForwardMid, 2, this);
-            _players[7]  = new Player(1300, 700, _cpuTeam, Player.PlayerType.ForwardBot, 2, this);
-            _players[8]  = new Player(1700, 400, _cpuTeam, Player.PlayerType.DefenceTop, 2, this);
-            _players[9]  = new Player(1700, 600, _cpuTeam, Player.PlayerType.DefenceBot, 2, this);
-            _players[10] = new Player(2048, 640, _cpuTeam, Player.PlayerType.Goalie, 2, this);
-            _players[11] = new Player(126, 640, _humanTeam, Player.PlayerType.Goalie, 1, this);
+            _players[0]  = new Player(894, 382, _humanTeam, Player.PlayerType.ForwardTop, GameConstants.SIDE_LEFT, this);
+            _players[1]  = new Player(894, 640, _humanTeam, Player.PlayerType.ForwardMid, GameConstants.SIDE_LEFT, this);
+            _players[2]  = new Player(894, 892, _humanTeam, Player.PlayerType.ForwardBot, GameConstants.SIDE_LEFT, this);
+            _players[3]  = new Player(448, 444, _humanTeam, Player.PlayerType.DefenceTop, GameConstants.SIDE_LEFT, this);
+            _players[4]  = new Player(448, 828, _humanTeam, Player.PlayerType.DefenceBot, GameConstants.SIDE_LEFT, this);
+            _players[5]  = new Player(1300, 300, _cpuTeam, Player.PlayerType.ForwardTop, GameConstants.SIDE_RIGHT, this);
+            _players[6]  = new Player(1300, 500, _cpuTeam, Player.PlayerType.ForwardMid, GameConstants.SIDE_RIGHT, this);
+            _players[7]  = new Player(1300, 700, _cpuTeam, Player.PlayerType.ForwardBot, GameConstants.SIDE_RIGHT, this);
+            _players[8]  = new Player(1700, 400, _cpuTeam, Player.PlayerType.DefenceTop, GameConstants.SIDE_RIGHT, this);
+            _players[9]  = new Player(1700, 600, _cpuTeam, Player.PlayerType.DefenceBot, GameConstants.SIDE_RIGHT, this);
+            _players[10] = new Player(2048, 640, _cpuTeam, Player.PlayerType.Goalie, GameConstants.SIDE_RIGHT, this);
+            _players[11] = new Player(126, 640, _humanTeam, Player.PlayerType.Goalie, GameConstants.SIDE_LEFT, this);
 
             // The middle human forward starts under control. This relies on slot order, so it must
             // run before any Update reorders the array.
