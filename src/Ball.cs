@@ -115,7 +115,7 @@ namespace SoccerRush
         {
             _game = game;
             _game.Components.Add(this);
-            DrawOrder = 10;
+            DrawOrder = GameConstants.DRAW_BALL;
 
             // setup the initial ball position
             _gPosition = new Vector2(1136, 624);

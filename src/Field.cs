@@ -25,7 +25,7 @@ namespace SoccerRush
             _game.Components.Add(this);
             // Draw order 0 puts the pitch under every component with a higher draw order, such as
             // the cursor at 40.
-            this.DrawOrder = 0;
+            this.DrawOrder = GameConstants.DRAW_FIELD;
         }
 
         protected override void LoadContent()

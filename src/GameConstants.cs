@@ -49,7 +49,7 @@ namespace SoccerRush
             BALL_WIDTH = 32,
             BALL_HEIGHT = 32;
 
-        //Render Booleans
+        //Draw Orders
         public const int DRAW_FIELD = 0;
         public const int DRAW_ICONS = 5;
         public const int DRAW_BALL = 10;

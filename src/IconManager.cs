@@ -23,7 +23,7 @@ namespace SoccerRush
             game.Components.Add(this);
             // Draw order 5 places the icons relative to other drawable components; lower orders
             // draw first and end up underneath.
-            base.DrawOrder = 5;
+            base.DrawOrder = GameConstants.DRAW_ICONS;
         }
 
         public override void Draw(GameTime gameTime)

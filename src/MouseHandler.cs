@@ -21,7 +21,7 @@ namespace SoccerRush
             game.Components.Add(this);
             // Draw order 40 puts the cursor on top of components with a lower draw order, such as
             // the pitch at 0.
-            this.DrawOrder = 40;
+            this.DrawOrder = GameConstants.DRAW_MOUSE;
             _game = game;
             _dPosition = new Vector2(400, 300);
         }

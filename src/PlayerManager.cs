@@ -32,7 +32,7 @@ namespace SoccerRush
         {
             _game = game;
             _game.Components.Add(this);
-            DrawOrder = 20;
+            DrawOrder = GameConstants.DRAW_PLAYERS;
             _comparator = new PlayerComparator();
         }
 

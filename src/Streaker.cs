@@ -62,7 +62,7 @@ namespace SoccerRush
         {
             _game = game;
             game.Components.Add(this);
-            DrawOrder = 21;
+            DrawOrder = GameConstants.DRAW_STREAKER;
             initTimer();
         }
 

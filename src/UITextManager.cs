@@ -29,7 +29,7 @@ namespace SoccerRush
 
             // Draw order 30 puts this text over components drawn with a lower order, so the
             // prompts and scores sit on top of the field.
-            DrawOrder = 30;
+            DrawOrder = GameConstants.DRAW_UITEXT;
 
             this._game = game;
         }
