@@ -46,8 +46,8 @@ namespace SoccerRush
 
         private int _dream;
         private int _speed;
-        private int _hCollision = 0;
-        private int _vCollision = 0;
+        private int _hCollision = GameConstants.COLLISION_NONE;
+        private int _vCollision = GameConstants.COLLISION_NONE;
         private int _sleepingAnimation;
 
         private Cue _wooshCue;
@@ -1046,7 +1046,7 @@ namespace SoccerRush
                 playerRect.Y = getGamePositionY() + offSetY;
                 // Reset before testing, so a value other than zero means the horizontal step this
                 // frame was undone.
-                _hCollision = 0;
+                _hCollision = GameConstants.COLLISION_NONE;
 
                 //see if we are colliding with a sleeping player
                 if(_manager.getGame().getStreaker().isSleeping() && playerRect.Intersects(_manager.getGame().getStreaker().getCollisionRectangle()))
@@ -1097,7 +1097,7 @@ namespace SoccerRush
             {
                 playerRect.X = getGamePositionX() + offSetX;
                 playerRect.Y = getGamePositionY() + offSetY;
-                _vCollision = 0;
+                _vCollision = GameConstants.COLLISION_NONE;
 
                 //see if we are colliding with a sleeping player
                 if (_manager.getGame().getStreaker().isSleeping() && playerRect.Intersects(_manager.getGame().getStreaker().getCollisionRectangle()))
@@ -1164,11 +1164,11 @@ namespace SoccerRush
                 // Adding 4 (5 to 8) means the player in the way owns the ball.
                 if (p != null && _manager.getGame().getBall().getOwner() == p)
                 {
-                    _vCollision = 7;
+                    _vCollision = GameConstants.COLLISION_UP_WBALL;
                 }
                 else
                 {
-                    _vCollision = 3;
+                    _vCollision = GameConstants.COLLISION_UP;
                 }
             }
             else if (down)
@@ -1177,11 +1177,11 @@ namespace SoccerRush
 
                 if (p != null && _manager.getGame().getBall().getOwner() == p)
                 {
-                    _vCollision = 8;
+                    _vCollision = GameConstants.COLLISION_DOWN_WBALL;
                 }
                 else
                 {
-                    _vCollision = 4;
+                    _vCollision = GameConstants.COLLISION_DOWN;
                 }
             }
         }
@@ -1195,11 +1195,11 @@ namespace SoccerRush
 
                 if (p != null && _manager.getGame().getBall().getOwner() == p)
                 {
-                    _hCollision = 5;
+                    _hCollision = GameConstants.COLLISION_LEFT_WBALL;
                 }
                 else
                 {
-                    _hCollision = 1;
+                    _hCollision = GameConstants.COLLISION_LEFT;
                 }
             }
             else if (right)
@@ -1208,11 +1208,11 @@ namespace SoccerRush
 
                 if (p != null && _manager.getGame().getBall().getOwner() == p)
                 {
-                    _hCollision = 6;
+                    _hCollision = GameConstants.COLLISION_RIGHT_WBALL;
                 }
                 else
                 {
-                    _hCollision = 2;
+                    _hCollision = GameConstants.COLLISION_RIGHT;
                 }
             }
         }
