@@ -58,44 +58,44 @@ namespace SoccerRush
                         // same country.
                         if (!_game.getGameState().isHumanCountrySelected())
                         {
-                            _game.getGameState().chooseHumanCountry(0);
+                            _game.getGameState().chooseHumanCountry(GameConstants.TEAM_AFRO);
                         }
                         else if (!_game.getGameState().isCPUCountrySelected())
                         {
-                            _game.getGameState().chooseCPUCountry(0);
+                            _game.getGameState().chooseCPUCountry(GameConstants.TEAM_AFRO);
                         }
                     }
                     else if (cursorBounds.Intersects(GameConstants.FLAG_BECKHAMISTS))
                     {
                         if (!_game.getGameState().isHumanCountrySelected())
                         {
-                            _game.getGameState().chooseHumanCountry(1);
+                            _game.getGameState().chooseHumanCountry(GameConstants.TEAM_BECKHAMISTS);
                         }
                         else if (!_game.getGameState().isCPUCountrySelected())
                         {
-                            _game.getGameState().chooseCPUCountry(1);
+                            _game.getGameState().chooseCPUCountry(GameConstants.TEAM_BECKHAMISTS);
                         }
                     }
                     else if (cursorBounds.Intersects(GameConstants.FLAG_AMAZONS))
                     {
                         if (!_game.getGameState().isHumanCountrySelected())
                         {
-                            _game.getGameState().chooseHumanCountry(2);
+                            _game.getGameState().chooseHumanCountry(GameConstants.TEAM_AMAZONS);
                         }
                         else if (!_game.getGameState().isCPUCountrySelected())
                         {
-                            _game.getGameState().chooseCPUCountry(2);
+                            _game.getGameState().chooseCPUCountry(GameConstants.TEAM_AMAZONS);
                         }
                     }
                     else if (cursorBounds.Intersects(GameConstants.FLAG_TIGERITES))
                     {
                         if (!_game.getGameState().isHumanCountrySelected())
                         {
-                            _game.getGameState().chooseHumanCountry(3);
+                            _game.getGameState().chooseHumanCountry(GameConstants.TEAM_TIGERITES);
                         }
                         else if (!_game.getGameState().isCPUCountrySelected())
                         {
-                            _game.getGameState().chooseCPUCountry(3);
+                            _game.getGameState().chooseCPUCountry(GameConstants.TEAM_TIGERITES);
                         }
                     }
                     else

@@ -129,16 +129,16 @@ namespace SoccerRush
                     // 2 Amazons and 3 Tigerites. Any other id other than -1 draws no highlight.
                     switch (_game.getPlayerManager().getHumanTeam())
                     {
-                        case 0: // Afrotopians
+                        case GameConstants.TEAM_AFRO:
                             _spriteBatch.Draw(_flagsTexture, GameConstants.FLAG_AFROTOPIANS, source, Color.White);
                             break;
-                        case 2: // Amazons
+                        case GameConstants.TEAM_AMAZONS:
                             _spriteBatch.Draw(_flagsTexture, GameConstants.FLAG_AMAZONS, source, Color.White);
                             break;
-                        case 1: // Beckhamists
+                        case GameConstants.TEAM_BECKHAMISTS:
                             _spriteBatch.Draw(_flagsTexture, GameConstants.FLAG_BECKHAMISTS, source, Color.White);
                             break;
-                        case 3: // Tigerites
+                        case GameConstants.TEAM_TIGERITES:
                             _spriteBatch.Draw(_flagsTexture, GameConstants.FLAG_TIGERITES, source, Color.White);
                             break;
                     }
@@ -152,16 +152,16 @@ namespace SoccerRush
                     source = new Rectangle(0, 128, 256, 128);
                     switch (_game.getPlayerManager().getCPUTeam())
                     {
-                        case 0: // Afrotopians
+                        case GameConstants.TEAM_AFRO:
                             _spriteBatch.Draw(_flagsTexture, GameConstants.FLAG_AFROTOPIANS, source, Color.White);
                             break;
-                        case 2: // Amazons
+                        case GameConstants.TEAM_AMAZONS:
                             _spriteBatch.Draw(_flagsTexture, GameConstants.FLAG_AMAZONS, source, Color.White);
                             break;
-                        case 1: // Beckhamists
+                        case GameConstants.TEAM_BECKHAMISTS:
                             _spriteBatch.Draw(_flagsTexture, GameConstants.FLAG_BECKHAMISTS, source, Color.White);
                             break;
-                        case 3: // Tigerites
+                        case GameConstants.TEAM_TIGERITES:
                             _spriteBatch.Draw(_flagsTexture, GameConstants.FLAG_TIGERITES, source, Color.White);
                             break;
                     }
@@ -178,45 +178,45 @@ namespace SoccerRush
 
                 // The human side's score comes from getLScore and the CPU side's from getRScore.
                 // Each line takes a three-letter tag for its team id.
-                if (_game.getPlayerManager().getHumanTeam() == 0)
+                if (_game.getPlayerManager().getHumanTeam() == GameConstants.TEAM_AFRO)
                 {
                     // Clamping to 0..99 keeps the score at no more than two digits so the line
                     // fits the HUD corner. A score of 120 would show as 99.
                     _spriteBatch.DrawString(_font, ("FRO " + MathHelper.Clamp(_game.getGameState().getLScore(), 0, 99)), new Vector2(737, 33), Color.Black, 0, new Vector2(0, 0), 2f, SpriteEffects.None, 0);
                     _spriteBatch.DrawString(_font, ("FRO " + MathHelper.Clamp(_game.getGameState().getLScore(), 0, 99)), new Vector2(736, 32), Color.White, 0, new Vector2(0, 0), 2f, SpriteEffects.None, 0);
                 }
-                else if (_game.getPlayerManager().getHumanTeam() == 1)
+                else if (_game.getPlayerManager().getHumanTeam() == GameConstants.TEAM_BECKHAMISTS)
                 {
                     _spriteBatch.DrawString(_font, ("BKM " + MathHelper.Clamp(_game.getGameState().getLScore(), 0, 99)), new Vector2(737, 33), Color.Black, 0, new Vector2(0, 0), 2f, SpriteEffects.None, 0);
                     _spriteBatch.DrawString(_font, ("BKM " + MathHelper.Clamp(_game.getGameState().getLScore(), 0, 99)), new Vector2(736, 32), Color.White, 0, new Vector2(0, 0), 2f, SpriteEffects.None, 0);
                 }
-                else if (_game.getPlayerManager().getHumanTeam() == 2)
+                else if (_game.getPlayerManager().getHumanTeam() == GameConstants.TEAM_AMAZONS)
                 {
                     _spriteBatch.DrawString(_font, ("QUN " + MathHelper.Clamp(_game.getGameState().getLScore(), 0, 99)), new Vector2(737, 33), Color.Black, 0, new Vector2(0, 0), 2f, SpriteEffects.None, 0);
                     _spriteBatch.DrawString(_font, ("QUN " + MathHelper.Clamp(_game.getGameState().getLScore(), 0, 99)), new Vector2(736, 32), Color.White, 0, new Vector2(0, 0), 2f, SpriteEffects.None, 0);
                 }
-                else if (_game.getPlayerManager().getHumanTeam() == 3)
+                else if (_game.getPlayerManager().getHumanTeam() == GameConstants.TEAM_TIGERITES)
                 {
                     _spriteBatch.DrawString(_font, ("TIG " + MathHelper.Clamp(_game.getGameState().getLScore(), 0, 99)), new Vector2(737, 33), Color.Black, 0, new Vector2(0, 0), 2f, SpriteEffects.None, 0);
                     _spriteBatch.DrawString(_font, ("TIG " + MathHelper.Clamp(_game.getGameState().getLScore(), 0, 99)), new Vector2(736, 32), Color.White, 0, new Vector2(0, 0), 2f, SpriteEffects.None, 0);
                 }
 
-                if (_game.getPlayerManager().getCPUTeam() == 0)
+                if (_game.getPlayerManager().getCPUTeam() == GameConstants.TEAM_AFRO)
                 {
                     _spriteBatch.DrawString(_font, ("FRO " + MathHelper.Clamp(_game.getGameState().getRScore(), 0, 99)), new Vector2(737, 49), Color.Black, 0, new Vector2(0, 0), 2f, SpriteEffects.None, 0);
                     _spriteBatch.DrawString(_font, ("FRO " + MathHelper.Clamp(_game.getGameState().getRScore(), 0, 99)), new Vector2(736, 48), Color.White, 0, new Vector2(0, 0), 2f, SpriteEffects.None, 0);
                 }
-                else if (_game.getPlayerManager().getCPUTeam() == 1)
+                else if (_game.getPlayerManager().getCPUTeam() == GameConstants.TEAM_BECKHAMISTS)
                 {
                     _spriteBatch.DrawString(_font, ("BKM " + MathHelper.Clamp(_game.getGameState().getRScore(), 0, 99)), new Vector2(737, 49), Color.Black, 0, new Vector2(0, 0), 2f, SpriteEffects.None, 0);
                     _spriteBatch.DrawString(_font, ("BKM " + MathHelper.Clamp(_game.getGameState().getRScore(), 0, 99)), new Vector2(736, 48), Color.White, 0, new Vector2(0, 0), 2f, SpriteEffects.None, 0);
                 }
-                else if (_game.getPlayerManager().getCPUTeam() == 2)
+                else if (_game.getPlayerManager().getCPUTeam() == GameConstants.TEAM_AMAZONS)
                 {
                     _spriteBatch.DrawString(_font, ("QUN " + MathHelper.Clamp(_game.getGameState().getRScore(), 0, 99)), new Vector2(737, 49), Color.Black, 0, new Vector2(0, 0), 2f, SpriteEffects.None, 0);
                     _spriteBatch.DrawString(_font, ("QUN " + MathHelper.Clamp(_game.getGameState().getRScore(), 0, 99)), new Vector2(736, 48), Color.White, 0, new Vector2(0, 0), 2f, SpriteEffects.None, 0);
                 }
-                else if (_game.getPlayerManager().getCPUTeam() == 3)
+                else if (_game.getPlayerManager().getCPUTeam() == GameConstants.TEAM_TIGERITES)
                 {
                     _spriteBatch.DrawString(_font, ("TIG " + MathHelper.Clamp(_game.getGameState().getRScore(), 0, 99)), new Vector2(737, 49), Color.Black, 0, new Vector2(0, 0), 2f, SpriteEffects.None, 0);
                     _spriteBatch.DrawString(_font, ("TIG " + MathHelper.Clamp(_game.getGameState().getRScore(), 0, 99)), new Vector2(736, 48), Color.White, 0, new Vector2(0, 0), 2f, SpriteEffects.None, 0);
@@ -264,19 +264,19 @@ namespace SoccerRush
                 // If the team id is not 0 to 3, no flag is drawn for that side.
                 switch (_game.getPlayerManager().getCPUTeam())
                 {
-                    case 0: // Afrotopians
+                    case GameConstants.TEAM_AFRO:
                         source.Y = 384;
                         _spriteBatch.Draw(_flagsTexture, frame, source, Color.White);
                         break;
-                    case 2: // Amazons
+                    case GameConstants.TEAM_AMAZONS:
                         source.Y = 128;
                         _spriteBatch.Draw(_flagsTexture, frame, source, Color.White);
                         break;
-                    case 1: // Beckhamists
+                    case GameConstants.TEAM_BECKHAMISTS:
                         source.Y = 256;
                         _spriteBatch.Draw(_flagsTexture, frame, source, Color.White);
                         break;
-                    case 3: // Tigerites
+                    case GameConstants.TEAM_TIGERITES:
                         source.Y = 0;
                         _spriteBatch.Draw(_flagsTexture, frame, source, Color.White);
                         break;
@@ -284,19 +284,19 @@ namespace SoccerRush
                 frame = new Rectangle(144, 200, 256, 128);
                 switch (_game.getPlayerManager().getHumanTeam())
                 {
-                    case 0: // Afrotopians
+                    case GameConstants.TEAM_AFRO:
                         source.Y = 384;
                         _spriteBatch.Draw(_flagsTexture, frame, source, Color.White);
                         break;
-                    case 2: // Amazons
+                    case GameConstants.TEAM_AMAZONS:
                         source.Y = 128;
                         _spriteBatch.Draw(_flagsTexture, frame, source, Color.White);
                         break;
-                    case 1: // Beckhamists
+                    case GameConstants.TEAM_BECKHAMISTS:
                         source.Y = 256;
                         _spriteBatch.Draw(_flagsTexture, frame, source, Color.White);
                         break;
-                    case 3: // Tigerites
+                    case GameConstants.TEAM_TIGERITES:
                         source.Y = 0;
                         _spriteBatch.Draw(_flagsTexture, frame, source, Color.White);
                         break;
