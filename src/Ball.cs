@@ -156,7 +156,7 @@ namespace SoccerRush
                         }
                         else if (_gPosition.X > destX)
                         {
-                            _gPosition.X = MathHelper.Clamp(_gPosition.X - 5, destX, 2304);
+                            _gPosition.X = MathHelper.Clamp(_gPosition.X - 5, destX, GameConstants.FIELD_WIDTH);
                         }
 
                         if (_gPosition.Y < destY)
@@ -165,7 +165,7 @@ namespace SoccerRush
                         }
                         else if (_gPosition.Y > destY)
                         {
-                            _gPosition.Y = MathHelper.Clamp(_gPosition.Y - 5, destY, 1280);
+                            _gPosition.Y = MathHelper.Clamp(_gPosition.Y - 5, destY, GameConstants.FIELD_HEIGHT);
                         }
 
                         // The game state is notified only once both axes match exactly. The ball

@@ -66,7 +66,7 @@ namespace SoccerRush
                 destinationRectangle.Y = (int)_cameraPosition.Y * -1;
                 // The pitch texture covers one half of the pitch: 1152 wide and 1280 tall.
                 destinationRectangle.Width = 1152;
-                destinationRectangle.Height = 1280;
+                destinationRectangle.Height = GameConstants.FIELD_HEIGHT;
 
                 _batch.Draw(_fieldTexture, destinationRectangle, fieldColor);
 
@@ -107,14 +107,14 @@ namespace SoccerRush
                     sourceRectangle.X = 128;
                     sourceRectangle.Y = 320;
                     destinationRectangle.X = (int)_cameraPosition.X * -1 - 64 + i * 64;
-                    destinationRectangle.Y = (int)_cameraPosition.Y * -1 + 1280 + 64 - 32;
+                    destinationRectangle.Y = (int)_cameraPosition.Y * -1 + GameConstants.FIELD_HEIGHT + 64 - 32;
                     _batch.Draw(_arenaTexture, destinationRectangle, sourceRectangle, Color.White, 0.0f, new Vector2(), SpriteEffects.None, 0.0f);
 
                     if (i > 0)
                     {
                         sourceRectangle.X = 128;
                         sourceRectangle.Y = 256;
-                        destinationRectangle.Y = (int)_cameraPosition.Y * -1 + 1280 - 32;
+                        destinationRectangle.Y = (int)_cameraPosition.Y * -1 + GameConstants.FIELD_HEIGHT - 32;
                         _batch.Draw(_arenaTexture, destinationRectangle, sourceRectangle, Color.White, 0.0f, new Vector2(), SpriteEffects.None, 0.0f);
                     }
                 }
@@ -143,14 +143,14 @@ namespace SoccerRush
                     sourceRectangle.X = 0;
                     sourceRectangle.Y = 128;
                     destinationRectangle.Y = (int)_cameraPosition.Y * -1 - 192 + i * 64;
-                    destinationRectangle.X = (int)_cameraPosition.X * -1 + 2304 + 64;
+                    destinationRectangle.X = (int)_cameraPosition.X * -1 + GameConstants.FIELD_WIDTH + 64;
                     _batch.Draw(_arenaTexture, destinationRectangle, sourceRectangle, Color.White, 0.0f, new Vector2(), SpriteEffects.FlipHorizontally, 0.0f);
 
                     if (i > 0 && i < 23)
                     {
                         sourceRectangle.X = 64;
                         sourceRectangle.Y = 128;
-                        destinationRectangle.X = (int)_cameraPosition.X * -1 + 2304;
+                        destinationRectangle.X = (int)_cameraPosition.X * -1 + GameConstants.FIELD_WIDTH;
                         _batch.Draw(_arenaTexture, destinationRectangle, sourceRectangle, Color.White, 0.0f, new Vector2(), SpriteEffects.FlipHorizontally, 0.0f);
                     }
 
@@ -176,51 +176,51 @@ namespace SoccerRush
                 sourceRectangle.X = 64;
                 sourceRectangle.Y = 256;
                 destinationRectangle.X = (int)_cameraPosition.X * -1 - 64;
-                destinationRectangle.Y = (int)_cameraPosition.Y * -1 + 1280 - 64 + 32;
+                destinationRectangle.Y = (int)_cameraPosition.Y * -1 + GameConstants.FIELD_HEIGHT - 64 + 32;
                 _batch.Draw(_arenaTexture, destinationRectangle, sourceRectangle, Color.White, 0.0f, new Vector2(), SpriteEffects.None, 0.0f);
                 sourceRectangle.X = 64;
                 sourceRectangle.Y = 320;
                 destinationRectangle.X = (int)_cameraPosition.X * -1 - 64;
-                destinationRectangle.Y = (int)_cameraPosition.Y * -1  + 1280 + 32;
+                destinationRectangle.Y = (int)_cameraPosition.Y * -1  + GameConstants.FIELD_HEIGHT + 32;
                 _batch.Draw(_arenaTexture, destinationRectangle, sourceRectangle, Color.White, 0.0f, new Vector2(), SpriteEffects.None, 0.0f);
                 sourceRectangle.X = 0;
                 sourceRectangle.Y = 320;
                 destinationRectangle.X = (int)_cameraPosition.X * -1 - 128;
-                destinationRectangle.Y = (int)_cameraPosition.Y * -1 + 1280 + 32;
+                destinationRectangle.Y = (int)_cameraPosition.Y * -1 + GameConstants.FIELD_HEIGHT + 32;
                 _batch.Draw(_arenaTexture, destinationRectangle, sourceRectangle, Color.White, 0.0f, new Vector2(), SpriteEffects.None, 0.0f);
 
                 // The right-hand corners use the left corner tiles mirrored, at the same offsets
                 // from x = 2304.
                 sourceRectangle.X = 64;
                 sourceRectangle.Y = 256;
-                destinationRectangle.X = (int)_cameraPosition.X * -1 + 2304;
-                destinationRectangle.Y = (int)_cameraPosition.Y * -1 + 1280 - 64 + 32;
+                destinationRectangle.X = (int)_cameraPosition.X * -1 + GameConstants.FIELD_WIDTH;
+                destinationRectangle.Y = (int)_cameraPosition.Y * -1 + GameConstants.FIELD_HEIGHT - 64 + 32;
                 _batch.Draw(_arenaTexture, destinationRectangle, sourceRectangle, Color.White, 0.0f, new Vector2(), SpriteEffects.FlipHorizontally, 0.0f);
 
                 sourceRectangle.X = 64;
                 sourceRectangle.Y = 320;
-                destinationRectangle.X = (int)_cameraPosition.X * -1 + 2304;
-                destinationRectangle.Y = (int)_cameraPosition.Y * -1 + 1280 + 32;
+                destinationRectangle.X = (int)_cameraPosition.X * -1 + GameConstants.FIELD_WIDTH;
+                destinationRectangle.Y = (int)_cameraPosition.Y * -1 + GameConstants.FIELD_HEIGHT + 32;
                 _batch.Draw(_arenaTexture, destinationRectangle, sourceRectangle, Color.White, 0.0f, new Vector2(), SpriteEffects.FlipHorizontally, 0.0f);
                 sourceRectangle.X = 0;
                 sourceRectangle.Y = 320;
-                destinationRectangle.X = (int)_cameraPosition.X * -1 + 2304 + 64;
-                destinationRectangle.Y = (int)_cameraPosition.Y * -1 + 1280 + 32;
+                destinationRectangle.X = (int)_cameraPosition.X * -1 + GameConstants.FIELD_WIDTH + 64;
+                destinationRectangle.Y = (int)_cameraPosition.Y * -1 + GameConstants.FIELD_HEIGHT + 32;
                 _batch.Draw(_arenaTexture, destinationRectangle, sourceRectangle, Color.White, 0.0f, new Vector2(), SpriteEffects.FlipHorizontally, 0.0f);
 
                 sourceRectangle.X = 64;
                 sourceRectangle.Y = 64;
-                destinationRectangle.X = (int)_cameraPosition.X * -1 + 2304;
+                destinationRectangle.X = (int)_cameraPosition.X * -1 + GameConstants.FIELD_WIDTH;
                 destinationRectangle.Y = (int)_cameraPosition.Y * -1 - 192;
                 _batch.Draw(_arenaTexture, destinationRectangle, sourceRectangle, Color.White, 0.0f, new Vector2(), SpriteEffects.FlipHorizontally, 0.0f);
                 sourceRectangle.X = 0;
                 sourceRectangle.Y = 0;
-                destinationRectangle.X = (int)_cameraPosition.X * -1 + 2304 + 64;
+                destinationRectangle.X = (int)_cameraPosition.X * -1 + GameConstants.FIELD_WIDTH + 64;
                 destinationRectangle.Y = (int)_cameraPosition.Y * -1 - 256;
                 _batch.Draw(_arenaTexture, destinationRectangle, sourceRectangle, Color.White, 0.0f, new Vector2(), SpriteEffects.FlipHorizontally, 0.0f);
                 sourceRectangle.X = 0;
                 sourceRectangle.Y = 64;
-                destinationRectangle.X = (int)_cameraPosition.X * -1 + 2304 + 64;
+                destinationRectangle.X = (int)_cameraPosition.X * -1 + GameConstants.FIELD_WIDTH + 64;
                 destinationRectangle.Y = (int)_cameraPosition.Y * -1 - 192;
                 _batch.Draw(_arenaTexture, destinationRectangle, sourceRectangle, Color.White, 0.0f, new Vector2(), SpriteEffects.FlipHorizontally, 0.0f);
 

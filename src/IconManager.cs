@@ -41,7 +41,7 @@ namespace SoccerRush
                     {
                         // Corner cases come first; if the single-edge tests ran first, an
                         // off-corner player would get a straight arrow instead of a diagonal one.
-                        if(players[i].getDrawPositionY() + 32 > 600 && players[i].getDrawPositionX() + 32 > 800)
+                        if(players[i].getDrawPositionY() + 32 > GameConstants.RESOLUTION_Y && players[i].getDrawPositionX() + 32 > GameConstants.RESOLUTION_X)
                         {
                             // All arrows use the same 64x64 sprite at source (64,0), rotated about
                             // its centre (32,32); the angle alone sets the direction.
@@ -56,7 +56,7 @@ namespace SoccerRush
                                 0f
                             );
                         }
-                        else if (players[i].getDrawPositionY() + 32 > 600 && players[i].getDrawPositionX() + 32 < 0)
+                        else if (players[i].getDrawPositionY() + 32 > GameConstants.RESOLUTION_Y && players[i].getDrawPositionX() + 32 < 0)
                         {
                             _batch.Draw(
                                 _iconsTexture,
@@ -84,7 +84,7 @@ namespace SoccerRush
                                 0f
                             );
                         }
-                        else if (players[i].getDrawPositionY() + 32 < 0 && players[i].getDrawPositionX() + 32 > 800)
+                        else if (players[i].getDrawPositionY() + 32 < 0 && players[i].getDrawPositionX() + 32 > GameConstants.RESOLUTION_X)
                         {
                             _batch.Draw(
                                 _iconsTexture,
@@ -113,7 +113,7 @@ namespace SoccerRush
                                 0f
                             );
                         }
-                        else if (players[i].getDrawPositionX() + 32 > 800)
+                        else if (players[i].getDrawPositionX() + 32 > GameConstants.RESOLUTION_X)
                         {
                             _batch.Draw(
                                 _iconsTexture,
@@ -142,7 +142,7 @@ namespace SoccerRush
                             );
                         }
                         
-                        else if (players[i].getDrawPositionY() + 32 > 600)
+                        else if (players[i].getDrawPositionY() + 32 > GameConstants.RESOLUTION_Y)
                         {
                             _batch.Draw(
                                 _iconsTexture,

@@ -1352,7 +1352,7 @@ namespace SoccerRush
         {
             // The screen is 800 x 600. The position tested is the sprite's top-left, so a player
             // hanging off the right or bottom edge may still count as drawn.
-            if (getDrawPositionX() >= 0 && getDrawPositionX() <= 800 && getDrawPositionY() >= 0 && getDrawPositionY() <= 600)
+            if (getDrawPositionX() >= 0 && getDrawPositionX() <= GameConstants.RESOLUTION_X && getDrawPositionY() >= 0 && getDrawPositionY() <= GameConstants.RESOLUTION_Y)
             {
                 return true;
             }
@@ -1433,7 +1433,7 @@ namespace SoccerRush
             {
                 // Zero means "not chosen yet". The value is picked once, 300 to 599, and then kept
                 // for this player.
-                _aimingDistance = GameConstants.RandomGenerator.Next(300, 600);
+                _aimingDistance = GameConstants.RandomGenerator.Next(GameConstants.AI_MIN_SHOOTING_DISTANCE, GameConstants.AI_MAX_SHOOTING_DISTANCE);
             }
 
             return _aimingDistance;

@@ -32,8 +32,8 @@ namespace SoccerRush
             _graphics = new GraphicsDeviceManager(this);
             // The window is 800x600 while the pitch is 2304 wide, so drawing subtracts the Field
             // camera position.
-            _graphics.PreferredBackBufferWidth = 800;
-            _graphics.PreferredBackBufferHeight = 600;
+            _graphics.PreferredBackBufferWidth = GameConstants.RESOLUTION_X;
+            _graphics.PreferredBackBufferHeight = GameConstants.RESOLUTION_Y;
             _graphics.ApplyChanges();
             this.Window.Title = "Narcoleptic Soccer Rush!";
             Content.RootDirectory = "Content";

@@ -77,7 +77,7 @@ namespace SoccerRush
                     {
                         // The upper bound is exclusive, so x is 0-2303, inside the 2304-wide pitch
                         // the nets bound.
-                        int xpos = GameConstants.RandomGenerator.Next(0, 2304);       // random x coordinate
+                        int xpos = GameConstants.RandomGenerator.Next(0, GameConstants.FIELD_WIDTH);       // random x coordinate
                         _gPosition = new Vector2(xpos, GameConstants.S2_ZONE.Y);
                         initSleepingTimer();
                         _state = StreakerState.Running;
@@ -148,7 +148,7 @@ namespace SoccerRush
                         if (!moved && !_reachedBall)                                    // decides destination after get the ball
                         {
                             _reachedBall = true;
-                            int xpos = GameConstants.RandomGenerator.Next(0, 2304);       // random x coordinate
+                            int xpos = GameConstants.RandomGenerator.Next(0, GameConstants.FIELD_WIDTH);       // random x coordinate
                             _heading = new Vector2(xpos, GameConstants.S1_ZONE.Y + 128);   // south most part in the field
                         }
                         else if (!moved && _reachedBall)
