@@ -396,8 +396,8 @@ namespace SoccerRush
                 (
                     getDrawPositionX(),
                     getDrawPositionY(),
-                    32,
-                    32
+                    GameConstants.BALL_WIDTH,
+                    GameConstants.BALL_HEIGHT
                 ),
                 new Rectangle(
                     (int)_animation * 32,

@@ -990,8 +990,8 @@ namespace SoccerRush
             Player[] p = _manager.getPlayers();
             int offSetX = 44;
             int offSetY = 30;
-            Rectangle playerRect = new Rectangle(0, 0, 64 - offSetX, 64 - offSetY);
-            Rectangle otherPlayerRect = new Rectangle(0, 0, 64 - offSetX, 64 - offSetY);
+            Rectangle playerRect = new Rectangle(0, 0, GameConstants.PLAYER_WIDTH - offSetX, GameConstants.PLAYER_HEIGHT - offSetY);
+            Rectangle otherPlayerRect = new Rectangle(0, 0, GameConstants.PLAYER_WIDTH - offSetX, GameConstants.PLAYER_HEIGHT - offSetY);
 
             // AI steering only runs when both heading components are non-zero. A heading of zero
             // on either axis leaves the player standing. An axis is only stepped when the target
@@ -1404,7 +1404,7 @@ namespace SoccerRush
 
         public Rectangle getDestRect()
         {
-            return (new Rectangle(getDrawPositionX(), getDrawPositionY(), 64, 64));
+            return (new Rectangle(getDrawPositionX(), getDrawPositionY(), GameConstants.PLAYER_WIDTH, GameConstants.PLAYER_HEIGHT));
         }
 
         public Rectangle getSourceRect()
