@@ -316,7 +316,7 @@ namespace SoccerRush
             if (_elapsedTime >= 1200)
             {
                 // The clamp also caps a speed passed in from outside at 5 after the first drop.
-                _velocity = (int)MathHelper.Clamp(_velocity -= 1, MIN_VELOCITY, MAX_VELOCITY);
+                _velocity = MathHelper.Clamp(_velocity - 1, MIN_VELOCITY, MAX_VELOCITY);
                 _elapsedTime = 0;
             }
         }

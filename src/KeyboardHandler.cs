@@ -23,7 +23,7 @@ namespace SoccerRush
         public override void Update(GameTime gameTime)
         {
             // This total is built up here but not read anywhere in this class.
-            _elapsedTime += (float)gameTime.ElapsedGameTime.Milliseconds;
+            _elapsedTime += gameTime.ElapsedGameTime.Milliseconds;
 
             _keyboardState = Keyboard.GetState();
             // One action per key press: once a key has acted, nothing more happens until Z, X

@@ -63,10 +63,8 @@ namespace SoccerRush
                     break;
                 case GameState.State.GamePlay:
                     // Elapsed milliseconds are subtracted each GamePlay frame and the result is
-                    // clamped to 0..300000, so the clock never shows a negative time. The compound
-                    // assignment writes _currTime before Clamp runs, but the clamped value then
-                    // overwrites it.
-                    _currTime = MathHelper.Clamp(_currTime -= gameTime.ElapsedGameTime.Milliseconds,0, MAX_MATCH_TIME);
+                    // clamped to 0..300000, so the clock never shows a negative time.
+                    _currTime = MathHelper.Clamp(_currTime - gameTime.ElapsedGameTime.Milliseconds,0, MAX_MATCH_TIME);
 
                     // At zero the match ends only when the scores differ. With a tied score the
                     // clock stays at 0 and play goes on until one side leads, so the next goal

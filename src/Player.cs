@@ -292,7 +292,7 @@ namespace SoccerRush
                     
                     // Running alternates two frames every 150 units. Entering from another
                     // animation starts at Running2.
-                    if (_elapsedTime >= (150))
+                    if (_elapsedTime >= 150)
                     {
                         _elapsedTime = 0;
 
@@ -321,7 +321,7 @@ namespace SoccerRush
 
                 case PlayerState.Kicking:
 
-                    if (_elapsedTime >= (150))
+                    if (_elapsedTime >= 150)
                     {
                         _elapsedTime = 0;
 
@@ -346,7 +346,7 @@ namespace SoccerRush
 
                 case PlayerState.Passing:
 
-                    if (_elapsedTime >= (150))
+                    if (_elapsedTime >= 150)
                     {
                         _elapsedTime = 0;
 

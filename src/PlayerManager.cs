@@ -93,7 +93,7 @@ namespace SoccerRush
                         if (_game.getGameState().getState() == GameState.State.GameOver ||
                             _game.getGameState().getState() == GameState.State.Credits)
                         {
-                            spriteColor = new Color((byte)255, (byte)255, (byte)255, (byte)128);
+                            spriteColor = new Color(255, 255, 255, 128);
                         }
 
                         _batch.Draw(_playersTexture,

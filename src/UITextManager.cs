@@ -66,8 +66,8 @@ namespace SoccerRush
             }
             // Only text drawn with these two colours pulses; the flags, team names and scores use
             // fixed colours and stay fully opaque.
-            Color white = new Color((byte)255, (byte)255, (byte)255, (byte)_alpha);
-            Color black = new Color((byte)0, (byte)0, (byte)0, (byte)_alpha);
+            Color white = new Color(255, 255, 255, _alpha);
+            Color black = new Color(0, 0, 0, _alpha);
             
 
             if (_game.getGameState().getState() == GameState.State.Intro)
