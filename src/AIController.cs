@@ -84,7 +84,7 @@ namespace SoccerRush
                     // can never claim the ball.
                     double minLeftBallDistance = GameConstants.FIELD_WIDTH;
                     double minRightBallDistance = GameConstants.FIELD_WIDTH;
-                    Vector2 minBallPosition = new Vector2();
+                    Vector2 target = new Vector2();
                     
 
                     //decision making goes here
@@ -103,11 +103,11 @@ namespace SoccerRush
                                 {
                                     if (players[i].getSide() == GameConstants.SIDE_LEFT)
                                     {
-                                        minBallPosition = GameConstants.POS_RIGHTNET_TOP;
+                                        target = GameConstants.POS_RIGHTNET_TOP;
                                     }
                                     else
                                     {
-                                        minBallPosition = GameConstants.POS_LEFTNET_TOP;
+                                        target = GameConstants.POS_LEFTNET_TOP;
                                     }
                                 }
                                 else
@@ -116,11 +116,11 @@ namespace SoccerRush
                                     {
                                         if (players[i].getSide() == GameConstants.SIDE_LEFT)
                                         {
-                                            minBallPosition = GameConstants.POS_RIGHTNET_MIDDLE;
+                                            target = GameConstants.POS_RIGHTNET_MIDDLE;
                                         }
                                         else
                                         {
-                                            minBallPosition = GameConstants.POS_LEFTNET_MIDDLE;
+                                            target = GameConstants.POS_LEFTNET_MIDDLE;
                                         }
                                     }
                                     else
@@ -129,11 +129,11 @@ namespace SoccerRush
                                         {
                                             if (players[i].getSide() == GameConstants.SIDE_LEFT)
                                             {
-                                                minBallPosition = GameConstants.POS_RIGHTNET_BOT;
+                                                target = GameConstants.POS_RIGHTNET_BOT;
                                             }
                                             else
                                             {
-                                                minBallPosition = GameConstants.POS_LEFTNET_BOT;
+                                                target = GameConstants.POS_LEFTNET_BOT;
                                             }
                                         }
                                         else
@@ -185,7 +185,7 @@ namespace SoccerRush
 
                                                 // Held or passed, the goalie heads for the middle of the
                                                 // other team's net, as the forward in the middle does.
-                                                minBallPosition = players[i].getSide() == GameConstants.SIDE_LEFT ? GameConstants.POS_RIGHTNET_MIDDLE : GameConstants.POS_LEFTNET_MIDDLE;
+                                                target = players[i].getSide() == GameConstants.SIDE_LEFT ? GameConstants.POS_RIGHTNET_MIDDLE : GameConstants.POS_LEFTNET_MIDDLE;
                                             }
                                             else
                                             {
@@ -229,22 +229,22 @@ namespace SoccerRush
                                                     {
                                                         if (players[i].getPlayerType() == Player.PlayerType.DefenceTop)
                                                         {
-                                                            minBallPosition = GameConstants.POS_RIGHTNET_TOP;
+                                                            target = GameConstants.POS_RIGHTNET_TOP;
                                                         }
                                                         else
                                                         {
-                                                            minBallPosition = GameConstants.POS_RIGHTNET_BOT;
+                                                            target = GameConstants.POS_RIGHTNET_BOT;
                                                         }
                                                     }
                                                     else
                                                     {
                                                         if (players[i].getPlayerType() == Player.PlayerType.DefenceTop)
                                                         {
-                                                            minBallPosition = GameConstants.POS_LEFTNET_TOP;
+                                                            target = GameConstants.POS_LEFTNET_TOP;
                                                         }
                                                         else
                                                         {
-                                                            minBallPosition = GameConstants.POS_LEFTNET_BOT;
+                                                            target = GameConstants.POS_LEFTNET_BOT;
                                                         }
                                                     }
                                                 }
@@ -318,14 +318,14 @@ namespace SoccerRush
                                     if (players[i].getSide() == GameConstants.SIDE_LEFT && ballDistance < minLeftBallDistance)
                                     {
                                         minLeftBallDistance = ballDistance;
-                                        minBallPosition = ballPosition;
+                                        target = ballPosition;
                                     }
                                     else
                                     {
                                         if (players[i].getSide() == GameConstants.SIDE_RIGHT && ballDistance < minRightBallDistance)
                                         {
                                             minRightBallDistance = ballDistance;
-                                            minBallPosition = ballPosition;
+                                            target = ballPosition;
                                         }
                                         else
                                         {
@@ -340,15 +340,15 @@ namespace SoccerRush
                                 if (ballDistance == -1)
                                 {
                                     // Formation spot computed from the offset ball position.
-                                    minBallPosition = determinePlayerMovement(players[i], ballPosition);
+                                    target = determinePlayerMovement(players[i], ballPosition);
                                 }
                             }
 
                             //Adjust for Collisions
-                            minBallPosition = avoidCollisions(players[i], minBallPosition);
+                            target = avoidCollisions(players[i], target);
 
                             //Set the Heading.
-                            players[i].setHeading(minBallPosition);
+                            players[i].setHeading(target);
                         }
                     }
                 }

@@ -27,9 +27,9 @@ namespace SoccerRush
 
         public override void Update(GameTime gameTime)
         {
-            GameState _gameState = _game.getGameState();
+            GameState gameState = _game.getGameState();
 
-            if(_gameState.getState() == GameState.State.GamePlay)
+            if(gameState.getState() == GameState.State.GamePlay)
             {
                 Ball b = _game.getBall();
 
@@ -40,8 +40,8 @@ namespace SoccerRush
                     _booCue = _game.getAudioManager().PlayIfNotPlaying("Boo", _booCue);
                     // The G1 zone credits side 2 and the G2 zone credits side 1, so each zone is
                     // the goal of the team that concedes there.
-                    _gameState.teamScored(GameConstants.SIDE_RIGHT);
-                    _gameState.toOutOfPlay(GameConstants.G1_ZONE);
+                    gameState.teamScored(GameConstants.SIDE_RIGHT);
+                    gameState.toOutOfPlay(GameConstants.G1_ZONE);
                     // The ball keeps some speed after a goal, unlike a restart, where it is
                     // stopped at 0.
                     b.setVelocity(2);
@@ -50,8 +50,8 @@ namespace SoccerRush
                 else if (bcRectangle.Intersects(GameConstants.G2_ZONE))
                 {
                     _scoreCue = _game.getAudioManager().PlayIfNotPlaying("Score", _scoreCue);
-                    _gameState.teamScored(GameConstants.SIDE_LEFT);
-                    _gameState.toOutOfPlay(GameConstants.G2_ZONE);
+                    gameState.teamScored(GameConstants.SIDE_LEFT);
+                    gameState.toOutOfPlay(GameConstants.G2_ZONE);
                     b.setVelocity(2);
                 }
                 else
@@ -132,7 +132,7 @@ namespace SoccerRush
                     }
 
                     if(outOfPlay) {
-                        _gameState.toOutOfPlay(zone);
+                        gameState.toOutOfPlay(zone);
                         b.setGamePosition(newPosition);
                         b.setVelocity(0);
                         b.setPlayerOwnership(null);
@@ -141,29 +141,29 @@ namespace SoccerRush
                         // value 1 picks side 2, and anything else picks side 1.
                         if(oppositeTeam == GameConstants.SIDE_LEFT)
                         {
-                            Player[] highlightedPlayers = _game.getPlayerManager().getPlayers();
-                            for(int i = highlightedPlayers.Length-1; i >= 0; i--)
+                            Player[] players = _game.getPlayerManager().getPlayers();
+                            for(int i = players.Length-1; i >= 0; i--)
                             {
                                 // Takes the first matching player when scanning from the end of
                                 // the array; if none matches, the previous designated player is
                                 // kept.
-                                if(highlightedPlayers[i].getSide() == GameConstants.SIDE_RIGHT && highlightedPlayers[i].getPlayerType() == playerType)
+                                if(players[i].getSide() == GameConstants.SIDE_RIGHT && players[i].getPlayerType() == playerType)
                                 {
-                                    highlightedPlayers[i].setHeading(newTarget);
-                                    _designatedPlayer = highlightedPlayers[i];
+                                    players[i].setHeading(newTarget);
+                                    _designatedPlayer = players[i];
                                     break;
                                 }
                             }
                         }
                         else
                         {
-                            Player[] highlightedPlayers = _game.getPlayerManager().getPlayers();
-                            for(int i = highlightedPlayers.Length-1; i >= 0; i--)
+                            Player[] players = _game.getPlayerManager().getPlayers();
+                            for(int i = players.Length-1; i >= 0; i--)
                             {
-                                if(highlightedPlayers[i].getSide() == GameConstants.SIDE_LEFT && highlightedPlayers[i].getPlayerType() == playerType)
+                                if(players[i].getSide() == GameConstants.SIDE_LEFT && players[i].getPlayerType() == playerType)
                                 {
-                                    highlightedPlayers[i].setHeading(newTarget);
-                                    _designatedPlayer = highlightedPlayers[i];
+                                    players[i].setHeading(newTarget);
+                                    _designatedPlayer = players[i];
                                     break;
                                 }
                             }

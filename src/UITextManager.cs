@@ -20,7 +20,7 @@ namespace SoccerRush
         int _teamSelectStep = 0;
         bool _alphaDecreasing = true;
         int _alpha = 255;
-        int _creditsPosX = 600;
+        int _creditsPosY = 600;
 
         public UITextManager(SoccerRush game)
             : base(game)
@@ -312,13 +312,12 @@ namespace SoccerRush
             {
                 // The credits scroll up one pixel per frame, from y = 600 down to y = -200, and
                 // then stop. The position is never reset here, so a second visit starts at -200.
-                if (_creditsPosX > -200)
+                if (_creditsPosY > -200)
                 {
-                    _creditsPosX--;
+                    _creditsPosY--;
                 }
-                // The scroll value is used as the Y coordinate despite its name; X stays fixed at
-                // 200.
-                _spriteBatch.DrawString(_font, GameConstants.CREDITS, new Vector2(200, _creditsPosX), Color.White, 0, new Vector2(0, 0), 3f, SpriteEffects.None, 0);
+                // X stays fixed at 200.
+                _spriteBatch.DrawString(_font, GameConstants.CREDITS, new Vector2(200, _creditsPosY), Color.White, 0, new Vector2(0, 0), 3f, SpriteEffects.None, 0);
             }
 
             _spriteBatch.End();
