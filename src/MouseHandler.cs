@@ -126,7 +126,7 @@ namespace SoccerRush
         protected override void LoadContent()
         {
             _spriteBatch = new SpriteBatch(GraphicsDevice);
-            _cursorSprite = _game.Content.Load<Texture2D>("textures\\\\cursor");
+            _cursorSprite = _game.Content.Load<Texture2D>("textures\\cursor");
             base.LoadContent();
         }
     }

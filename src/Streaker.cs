@@ -254,7 +254,7 @@ namespace SoccerRush
 
         protected override void LoadContent()
         {
-            _streakerTexture = _game.Content.Load<Texture2D>(@"textures\\streaker");
+            _streakerTexture = _game.Content.Load<Texture2D>(@"textures\streaker");
             _batch = new SpriteBatch(_game.GraphicsDevice);
             base.LoadContent();
         }

@@ -37,8 +37,8 @@ namespace SoccerRush
         protected override void LoadContent()
         {
             _spriteBatch = new SpriteBatch(GraphicsDevice);
-            _font = _game.Content.Load<SpriteFont>("textures\\\\font");
-            _flagsTexture = _game.Content.Load<Texture2D>("textures\\\\teamselect");
+            _font = _game.Content.Load<SpriteFont>("textures\\font");
+            _flagsTexture = _game.Content.Load<Texture2D>("textures\\teamselect");
 
             base.LoadContent();
         }
