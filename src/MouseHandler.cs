@@ -54,8 +54,8 @@ namespace SoccerRush
                     else if (cursorBounds.Intersects(GameConstants.FLAG_AFROTOPIANS))
                     {
                         // The first flag clicked becomes the human side and the next becomes the
-                        // CPU side. Clicking the human's own flag again makes the CPU pick the
-                        // same country.
+                        // CPU side. Clicking the human's own flag again is refused by
+                        // chooseCPUCountry.
                         if (!_game.getGameState().isHumanCountrySelected())
                         {
                             _game.getGameState().chooseHumanCountry(GameConstants.TEAM_AFRO);

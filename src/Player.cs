@@ -1262,7 +1262,7 @@ namespace SoccerRush
             }
         }
 
-        //handle the event when the player controlled the play has hit the KEY_KICK key
+        //handle the event when the player controlled the play has hit the KEY_SHOOT key
         public void handleKickEvent(bool up, bool down, bool left, bool right)
         {
             if (_manager.getGame().getBall().getOwner() == this)

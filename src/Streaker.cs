@@ -5,7 +5,7 @@ using Microsoft.Xna.Framework.Graphics;
 namespace SoccerRush
 {
     /// <summary>
-    /// Waits, then runs onto the pitch to the ball, naps once, runs to the south edge and stays
+    /// Waits, then runs onto the pitch to the ball, naps once, runs to the top edge and stays
     /// InJail. No shown state leaves InJail, and initTimer runs only in the constructor, so the
     /// streaker appears at most once.
     /// </summary>
@@ -131,12 +131,12 @@ namespace SoccerRush
                             moved = true;
                         }
 
-                        if ((_gPosition.Y - _heading.Y) > STREAKER_SPEED)               // heading down
+                        if ((_gPosition.Y - _heading.Y) > STREAKER_SPEED)               // heading up
                         {
                             _gPosition.Y -= STREAKER_SPEED;
                             moved = true;
                         }
-                        else if ((_heading.Y - _gPosition.Y) > STREAKER_SPEED)          // heading up
+                        else if ((_heading.Y - _gPosition.Y) > STREAKER_SPEED)          // heading down
                         {
                             _gPosition.Y += STREAKER_SPEED;
                             moved = true;
@@ -149,7 +149,7 @@ namespace SoccerRush
                         {
                             _reachedBall = true;
                             int xpos = GameConstants.RandomGenerator.Next(0, GameConstants.FIELD_WIDTH);       // random x coordinate
-                            _heading = new Vector2(xpos, GameConstants.S1_ZONE.Y + 128);   // south most part in the field
+                            _heading = new Vector2(xpos, GameConstants.S1_ZONE.Y + 128);   // top edge of the field
                         }
                         else if (!moved && _reachedBall)
                         {
